@@ -62,7 +62,7 @@ public class DuetManager : MonoBehaviour {
 			}
 			// A negative x scale mirrors the character. At 3 per second, going from 0 to -0.6
 			// takes about 0.2 s, so it finishes well before the fade.
-			if(characterSide.localScale.x >= -0.6f){
+			if(characterSide.localScale.x > -0.6f){
 				characterSide.localScale -= new Vector3(3 * Time.deltaTime, 0, 0);
 			}else{
 				count++;
