@@ -78,6 +78,13 @@ public abstract class Play : IDisposable
         Click("Canvas/PanelGenre/ContentGenre/" + genre);
     }
 
+    /// <summary>The seconds that a "-m:ss" label shows.</summary>
+    protected static int Seconds(string label)
+    {
+        string[] parts = label.TrimStart('-').Split(':');
+        return int.Parse(parts[0]) * 60 + int.Parse(parts[1]);
+    }
+
     protected static int ClosedPort()
     {
         TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
