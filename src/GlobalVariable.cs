@@ -193,7 +193,8 @@ public class GlobalVariable : MonoBehaviour
 
     public void ClaimDailyGift()
     {
-        float value = instance.moneyConcert * 1 + instance.moneyIncrement * 10 * 10;
+        // Pays the gift that DailyGiftManager previews: one concert plus 60 times the income.
+        float value = instance.moneyConcert * 1 + instance.moneyIncrement * 60;
         instance.SaveMoney(value);
         instance.SaveDiamond(1);
 
