@@ -165,7 +165,7 @@ public class FansMailManager : MonoBehaviour {
 				// The tenth correct answer resets the bar and pays 120 times moneyIncrement.
 				if(fansMailPoint >= 10){
 					fansMailPoint = 0;
-					globalVariable.moneyTotal += (120f * globalVariable.moneyIncrement);
+					globalVariable.SaveMoney(120f * globalVariable.moneyIncrement);
 					GetComponent<GameplayManager>().RefreshOnlyMoney();
 					panelAnimationTop.FindChild("Coin").GetComponent<Animator>().Play("Payday");
 					AudioManager.instance.AudioMoney();

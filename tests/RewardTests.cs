@@ -37,6 +37,7 @@ public class RewardTests : Play
         float before = Global.moneyTotal;
         Answer(true);
         Assert.Equal(before + 120, Global.moneyTotal);
+        Assert.Equal(before + 120, PlayerPrefs.GetFloat("moneyTotal"));
         Assert.Equal(0, Bar(), 1);
         Assert.Equal("INBOX: 2/20", Text(mail + "TextTitle"));
         game.Wait(10.2f);
