@@ -33,6 +33,7 @@ namespace UnityEngine
                 if (component is Transform) continue;
                 Component copy = (Component)component.MemberwiseClone();
                 copy.gameObject = clone;
+                if (copy is MonoBehaviour behaviour) behaviour.awoken = behaviour.started = false;
                 clone.components.Add(copy);
                 Engine.Register(copy);
             }
@@ -179,17 +180,14 @@ namespace UnityEngine
     {
         /// <summary>The clips that end with an event, and the method each calls (see scene.md).</summary>
         static readonly Dictionary<string, string> clipEvents = new Dictionary<string, string> { { "ActiveFalse", "End" }, { "Change", "ChangeSprite" } };
-        public const float clipLength = 0.25f;
+        const float clipLength = 0.25f;
 
         private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         private string pendingEvent;
         private float clipTime;
 
-        public string state { get; private set; }
-
         public void Play(string stateName)
         {
-            state = stateName;
             clipTime = 0;
             clipEvents.TryGetValue(stateName, out pendingEvent);
         }
@@ -399,7 +397,7 @@ namespace UnityEngine
             }
         }
 
-        public static void Fail(Exception e)
+        internal static void Fail(Exception e)
         {
             errors.Add(e);
             Console.Error.WriteLine(e);
