@@ -7,6 +7,7 @@ using UnityEngine.UI;
 public static class Scene
 {
     static readonly Type[] animated = { typeof(Animator), typeof(AnimationController) };
+    static readonly Type[] animatedButton = { typeof(Button), typeof(Animator), typeof(AnimationController) };
     static readonly string[] limbs = { "LeftHand", "RightHand", "LeftLeg", "RightLeg" };
 
     /// <summary>Builds the scene under one root and returns that root.</summary>
@@ -29,7 +30,7 @@ public static class Scene
         UI(progress, "TextProgressTime", typeof(Text));
         UI(progress, "ProgressReal");
         Transform concert = UI(canvas, "PanelConcert");
-        UI(concert, "ButtonConcert", typeof(Button), typeof(Animator), typeof(AnimationController));
+        UI(concert, "ButtonConcert", animatedButton);
         UI(concert, "TextProgressDuet", typeof(Text));
         UI(concert, "TextMoneyConcert", typeof(Text));
         // The coffee offer waits off screen, where GameplayManager puts it back.
@@ -90,15 +91,15 @@ public static class Scene
         {
             UI(UI(call, "PanelBonus" + i, animated), "Button", typeof(Button), typeof(Image));
         }
-        UI(call, "ButtonYes", typeof(Button), typeof(Animator), typeof(AnimationController)).localPosition = new Vector2(120, -150);
-        UI(call, "ButtonNo", typeof(Button), typeof(Animator), typeof(AnimationController));
+        UI(call, "ButtonYes", animatedButton).localPosition = new Vector2(120, -150);
+        UI(call, "ButtonNo", animatedButton);
         Transform rate = Off(UI(canvas, "PanelRate", animated));
         Transform rateStars = UI(rate, "Star");
         for (int i = 1; i <= 5; i++)
         {
             UI(UI(rateStars, "" + i, typeof(Button)), "Star", typeof(Image));
         }
-        UI(rate, "ButtonOk", typeof(Button), typeof(Animator), typeof(AnimationController));
+        UI(rate, "ButtonOk", animatedButton);
         Texts(rate, "TextRate");
         Transform tutorial = Off(UI(canvas, "PanelTutorial"));
         Buttons(tutorial, "Bg");
@@ -107,7 +108,7 @@ public static class Scene
         Texts(UI(tutorial, "PanelText"), "TextContent");
         Transform login = UI(canvas, "PanelLogin");
         Texts(login, "TextContent");
-        Off(UI(login, "ButtonRetry", typeof(Button), typeof(Animator), typeof(AnimationController)));
+        Off(UI(login, "ButtonRetry", animatedButton));
 
         Transform gameplay = Node(root, "Gameplay", false);
         Node(gameplay, "Notes", false);

@@ -277,14 +277,7 @@ namespace UnityEngine
             {
                 if (behaviour.gameObject.activeInHierarchy) Awake(behaviour);
             }
-            foreach (MonoBehaviour behaviour in behaviours.ToArray())
-            {
-                if (behaviour.gameObject.activeInHierarchy && !behaviour.started)
-                {
-                    behaviour.started = true;
-                    Send(behaviour, "Start");
-                }
-            }
+            StartDue(behaviours.ToArray());
         }
 
         /// <summary>One frame: Start where due, Update, coroutines, animation events, then OnGUI.</summary>
@@ -293,15 +286,7 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             time += deltaTime;
             MonoBehaviour[] all = behaviours.ToArray();
-            foreach (MonoBehaviour behaviour in all)
-            {
-                if (behaviour.gameObject.activeInHierarchy && !behaviour.started)
-                {
-                    Awake(behaviour);
-                    behaviour.started = true;
-                    Send(behaviour, "Start");
-                }
-            }
+            StartDue(all);
             foreach (MonoBehaviour behaviour in all)
             {
                 if (behaviour.started && behaviour.gameObject.activeInHierarchy) Send(behaviour, "Update");
@@ -317,6 +302,20 @@ namespace UnityEngine
             foreach (MonoBehaviour behaviour in all)
             {
                 if (behaviour.started && behaviour.gameObject.activeInHierarchy) Send(behaviour, "OnGUI");
+            }
+        }
+
+        /// <summary>Start, once, on each active component that has not started (Awake first if it had none).</summary>
+        static void StartDue(MonoBehaviour[] all)
+        {
+            foreach (MonoBehaviour behaviour in all)
+            {
+                if (behaviour.gameObject.activeInHierarchy && !behaviour.started)
+                {
+                    Awake(behaviour);
+                    behaviour.started = true;
+                    Send(behaviour, "Start");
+                }
             }
         }
 
