@@ -51,13 +51,16 @@ public class Game
         return found;
     }
 
-    /// <summary>Presses a Button, as a tap would: only when it is active and interactable.</summary>
+    /// <summary>Presses a Button, as a tap would: only when it is active and interactable, not covered by
+    /// an active TextLocked in its row, and not off screen (x at or beyond the coffee offer's -400 and 400).</summary>
     public string Click(string path)
     {
         Transform target = Find(path);
         Button button = target == null ? null : target.GetComponent<Button>();
         if (button == null) return "no button at " + path;
-        if (!target.gameObject.activeInHierarchy || !button.interactable) return path + " can't be pressed";
+        Transform locked = target.parent.FindChild("TextLocked");
+        if (!target.gameObject.activeInHierarchy || !button.interactable || (locked != null && locked.gameObject.activeSelf)
+            || System.Math.Abs(target.position.x) >= 400) return path + " can't be pressed";
         button.onClick.Invoke();
         return "";
     }

@@ -35,8 +35,8 @@ public static class Scene
         UI(concert, "TextMoneyConcert", typeof(Text));
         // The coffee offer waits off screen, where GameplayManager puts it back.
         Transform coffee = UI(canvas, "PanelCoffee");
-        coffee.localPosition = new Vector2(-400, 0);
         UI(coffee, "ButtonCoffee", typeof(Button));
+        coffee.localPosition = new Vector2(-400, 0);
         UI(UI(canvas, "PanelFacebookShare", animated), "ButtonFacebookShare", typeof(Button));
         UI(UI(canvas, "PanelDailyGift", animated), "ButtonDailyGift", typeof(Button));
         UI(UI(canvas, "PanelPhoneCall", animated), "ButtonPhoneCall", typeof(Button));

@@ -209,14 +209,18 @@ public class CoreTests : Play
         Transform camera = game.Find("Main Camera");
         Global.doneConcert = 2;
         Concert();
+        Assert.EndsWith("can't be pressed", game.Click("Canvas/PanelCoffee/ButtonCoffee"));
         game.Wait(99);
         Assert.Equal(-400, coffee.localPosition.x);
         game.Wait(5);
         Assert.InRange(coffee.localPosition.x, -100, 100);
         game.Wait(5);
         Assert.Equal(-400, coffee.localPosition.x);
+        Assert.EndsWith("can't be pressed", game.Click("Canvas/PanelCoffee/ButtonCoffee"));
+        game.Wait(104);
 
         Click("Canvas/PanelCoffee/ButtonCoffee");
+        Assert.Equal(-400, coffee.localPosition.x);
         game.Wait(Game.frame);
         Assert.NotEqual(0, camera.localPosition.x);
         string before = Text("Canvas/PanelProgress/TextProgressTime");

@@ -62,7 +62,7 @@ public class ShopTests : Play
         Assert.True(Active(Row(2, 3) + "TextLocked"));
         Assert.True(Active("Gameplay/Property/1"));
 
-        Click(Row(2, 3) + "ButtonBuy");
+        Assert.EndsWith("can't be pressed", game.Click(Row(2, 3) + "ButtonBuy"));
         Assert.Equal(0, Global.equipment[2].level);
         Assert.Equal(90.5f, Global.moneyTotal);
 
@@ -162,6 +162,8 @@ public class ShopTests : Play
     [Fact]
     public void RateAsksAfterTheFirstEquipmentFourThenNeverAgain()
     {
+        Start();
+        Global.BuyEquipment(3);
         Start();
         Global.SaveMoney(10000);
         Application.bundleIdentifier = "com.example.singer";
