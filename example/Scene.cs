@@ -35,8 +35,8 @@ public static class Scene
         UI(concert, "TextMoneyConcert", typeof(Text));
         // The coffee offer waits off screen, where GameplayManager puts it back.
         Transform coffee = UI(canvas, "PanelCoffee");
-        UI(coffee, "ButtonCoffee", typeof(Button));
         coffee.localPosition = new Vector2(-400, 0);
+        UI(coffee, "ButtonCoffee", typeof(Button));
         UI(UI(canvas, "PanelFacebookShare", animated), "ButtonFacebookShare", typeof(Button));
         UI(UI(canvas, "PanelDailyGift", animated), "ButtonDailyGift", typeof(Button));
         UI(UI(canvas, "PanelPhoneCall", animated), "ButtonPhoneCall", typeof(Button));
@@ -244,7 +244,9 @@ public static class Scene
         all[0] = ui ? typeof(RectTransform) : null;
         types.CopyTo(all, 1);
         Transform transform = new GameObject(name, all).transform;
+        // A new node sits at its parent's centre, wherever the parent has been moved.
         transform.SetParent(parent);
+        transform.localPosition = new Vector3(0, 0, 0);
         return transform;
     }
 
