@@ -41,7 +41,7 @@ public class BuffManager : MonoBehaviour {
 					buffTime [x]--;
 					// Redraws the icon when the remaining time crosses a 300-second step, so the
 					// shown multiplier drops in step with GetBuffValue.
-					if (buffTime [x] % 299 == 0) {
+					if (buffTime [x] % 300 == 299) {
 						RefreshIcon ();
 					}
 					if (buffTime [x] <= 0) {
