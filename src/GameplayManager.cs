@@ -112,8 +112,7 @@ public class GameplayManager : MonoBehaviour
                 }
                 else
                 {
-                    // Taps can push the remaining time below zero, so this also ends a concert
-                    // that was overshot.
+                    // The time is up, counted down or tapped away (a tap stops it at zero).
                     ConcertDone();
                 }
 
@@ -512,11 +511,11 @@ public class GameplayManager : MonoBehaviour
                     // The coffee aura triples a tap from 5 to 15 seconds.
                     if(isAura)
                     {
-                        timeProgressNow -= 15;
+                        timeProgressNow = Math.Max(0, timeProgressNow - 15);
                     }
                     else
                     {
-                        timeProgressNow -= 5;
+                        timeProgressNow = Math.Max(0, timeProgressNow - 5);
                     }
 
                     RefreshProgress();
