@@ -51,7 +51,7 @@ public class AnimationController : MonoBehaviour {
             spriteDefault = transform.FindChild("Button").GetComponent<Image>().sprite;
         }
         spriteChange = sprite;
-        animator.Play("Change");
+        GetComponent<Animator>().Play("Change");
     }
 
     public void ChangeReset()

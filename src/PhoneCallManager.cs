@@ -134,15 +134,6 @@ public class PhoneCallManager : MonoBehaviour {
         panelAlertPhoneCall.FindChild("ButtonYes").gameObject.SetActive(false);
         panelAlertPhoneCall.FindChild("ButtonNo").gameObject.SetActive(false);
         yield return new WaitForSeconds(0.3f);
-        // The slots appear 0.1 s apart, after a 0.3 s pause.
-        for (int i = 0; i < 3; i++)
-        {
-            AnimationController ac = panelAlertPhoneCall.FindChild("PanelBonus" + (i + 1)).GetComponent<AnimationController>();
-            ac.ChangeReset();
-            ac.SetActive(true);
-            yield return new WaitForSeconds(0.1f);
-        }
-
         // Random.Range with ints excludes the maximum, so exactly one slot gets a value from 1 to
         // 3 and the others stay 0, meaning no bonus. Example: index 2 and value 3 give {0,0,3}.
         // The field rewardReal is set later from the clicked slot.
@@ -160,6 +151,15 @@ public class PhoneCallManager : MonoBehaviour {
             // accepts only slot 1 at that step.
             reward = new int[]{1,0,0};
         }
+        // The slots appear 0.1 s apart, after a 0.3 s pause.
+        for (int i = 0; i < 3; i++)
+        {
+            AnimationController ac = panelAlertPhoneCall.FindChild("PanelBonus" + (i + 1)).GetComponent<AnimationController>();
+            ac.ChangeReset();
+            ac.SetActive(true);
+            yield return new WaitForSeconds(0.1f);
+        }
+
         // This stops the ring timer while the picker is open. ButtonYesNowListener turns it back
         // on.
         isInit = false;
