@@ -38,9 +38,11 @@ public class CameraManager : MonoBehaviour {
 
 	public void InitShakeLoop(float intensity){
 
-		// Captures the rest position here; if called mid-shake, the displaced position becomes the
-		// new rest point.
-		nowPosition = from.localPosition;
+		// Captures the rest position here, unless a shake already holds it, so that a displaced
+		// position does not become the new rest point.
+		if (!isShake && !isShakeLoop) {
+			nowPosition = from.localPosition;
+		}
 		shakeIntensity = intensity;
 		shakeDecay = 0;
 		isShakeLoop = true;
