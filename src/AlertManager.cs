@@ -89,7 +89,7 @@ public class AlertManager : MonoBehaviour
       if (!ShowRewardVideo(HandleShowResult))
       {
         string text = "\"Reach daily ADS\"\n(Try again tomorrow..)";
-        DebugManager.instance.Debug(string.Empty + text);
+        DebugManager.instance.Debug(text);
       }
 
       // Closes the dialog whether or not the ad started, so the result callback can arrive after
@@ -147,20 +147,20 @@ public class AlertManager : MonoBehaviour
         }
 
         text = "\"ADS Success!\"\n(Reward added..)";
-        DebugManager.instance.Debug(string.Empty + text);
+        DebugManager.instance.Debug(text);
 
         break;
       case ShowResult.Skipped:
         Debug.LogWarning("Video was skipped.");
         text = "\"ADS Skipped\"\n(You didn't get the reward..)";
-        DebugManager.instance.Debug(string.Empty + text);
+        DebugManager.instance.Debug(text);
         AudioManager.instance.AudioNo();
 
         break;
       case ShowResult.Failed:
         Debug.LogError("Video failed to show.");
         text = "\"ADS Error\"\n(Check internet connection..)";
-        DebugManager.instance.Debug(string.Empty + text);
+        DebugManager.instance.Debug(text);
         AudioManager.instance.AudioNo();
 
         break;

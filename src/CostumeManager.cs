@@ -119,7 +119,7 @@ public class CostumeManager : MonoBehaviour {
 		GameObject parent = b.transform.parent.gameObject;
 		// The item number comes from the parent object's name, so each content child must be named
 		// "1", "2", ...
-		int max = int.Parse("" + parent.name);
+		int max = int.Parse(parent.name);
 		print("Buy costume: "+max);
 		if (globalVariable.costume[max-1] == 1) {
 			globalVariable.EquipCostume (max);

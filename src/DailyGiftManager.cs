@@ -36,7 +36,7 @@ public class DailyGiftManager : MonoBehaviour {
 		// shows 400.
 		float gift = GlobalVariable.instance.moneyConcert * 1f + GlobalVariable.instance.moneyIncrement * 60f;
 
-		textMoney.text = "" + GlobalVariable.instance.MoneyToString(gift);
+		textMoney.text = GlobalVariable.instance.MoneyToString(gift);
 		panelBlack.gameObject.SetActive (true);
 		panelAlertDailyGift.GetComponent<AnimationController> ().SetActive (true);
 
@@ -79,19 +79,19 @@ public class DailyGiftManager : MonoBehaviour {
             panelAnimationTop.FindChild("Diamond").GetComponent<Animator>().Play("Payday");
             panelDailyGift.GetComponent<AnimationController>().SetActive(false);
             text = "\"ADS Success!\"\n(Reward added..)";
-            DebugManager.instance.Debug(""+text);
+            DebugManager.instance.Debug(text);
             AudioManager.instance.AudioBuy();
 			break;
 			case ShowResult.Skipped:
 			Debug.LogWarning("Video was skipped.");
             text = "\"ADS Skipped\"\n(You didn't get the reward..)";
-            DebugManager.instance.Debug("" + text);
+            DebugManager.instance.Debug(text);
             AudioManager.instance.AudioNo();
 			break;
 			case ShowResult.Failed:
 			Debug.LogError("Video failed to show.");
             text = "\"ADS Error\"\n(Check internet connection..)";
-            DebugManager.instance.Debug("" + text);
+            DebugManager.instance.Debug(text);
             AudioManager.instance.AudioNo();
             break;
 		}

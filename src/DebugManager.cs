@@ -48,7 +48,7 @@ public class DebugManager : MonoBehaviour {
     public void Debug(string s)
     {
         isDebug = true;
-        textDebug.text = "" + s;
+        textDebug.text = s;
         panelDebug.GetComponent<AnimationController>().SetActive(true);
     }
 }

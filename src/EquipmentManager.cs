@@ -83,8 +83,8 @@ public class EquipmentManager : MonoBehaviour {
 		}
 
 		content2.FindChild("Image").GetComponent<Image>().sprite = spriteIcon[idAdjust + idLevelAdjust];
-		content2.FindChild("TextLevel").GetComponent<Text>().text = "LV: " + equipment.level + "" + idLevelMaxText;
-		content2.FindChild("TextTitle").GetComponent<Text>().text = "" + equipment.name;
+		content2.FindChild("TextLevel").GetComponent<Text>().text = "LV: " + equipment.level + idLevelMaxText;
+		content2.FindChild("TextTitle").GetComponent<Text>().text = equipment.name;
 		content2.FindChild("TextPrice").GetComponent<Text>().text = globalVariable.MoneyToString(equipment.GetCost()) + " $";
 		content2.FindChild("TextValue").GetComponent<Text>().text = "Value: +" + globalVariable.MoneyToString(equipment.GetValue());
 
@@ -127,7 +127,7 @@ public class EquipmentManager : MonoBehaviour {
 		GameObject obj = b.transform.parent.gameObject;
 		
 		// The row's GameObject name is its 1-based equipment number.
-		int number = int.Parse("" + obj.name);
+		int number = int.Parse(obj.name);
 
 		Equipment equipment = globalVariable.equipment[number - 1];
 		

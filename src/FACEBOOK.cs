@@ -30,7 +30,7 @@ public class FACEBOOK : MonoBehaviour {
 		string text = "";
 		if (result.Cancelled) {
 			text = "\"Share Cancelled\"\n(You didn't get the reward..)";
-			DebugManager.instance.Debug ("" + text);
+			DebugManager.instance.Debug (text);
 			AudioManager.instance.AudioNo ();
 			return;
 		}
@@ -39,7 +39,7 @@ public class FACEBOOK : MonoBehaviour {
 		panelAnimationTop.FindChild ("Diamond").GetComponent<Animator> ().Play ("Payday");
 		panelFacebookShare.GetComponent<AnimationController> ().SetActive (false);
 		text = "\"Share Success!\"\n(Reward added..)";
-		DebugManager.instance.Debug ("" + text);
+		DebugManager.instance.Debug (text);
 		AudioManager.instance.AudioBuy ();
 	}
 }

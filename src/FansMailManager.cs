@@ -124,7 +124,7 @@ public class FansMailManager : MonoBehaviour {
 		Color color = new Color(1f, 1f, 1f, 1f);
 		// With the inbox empty, the placeholder text is shown and the Yes/No buttons are hidden.
 		if(fansMail > 0){
-			textContent.text = "" + fansMailText[fansMailContent];
+			textContent.text = fansMailText[fansMailContent];
 			if(fansMailContentType == 1){
 				color = new Color( 158f/255f,255/255f,0f/255f,255/255f);
 			}else{
@@ -184,7 +184,7 @@ public class FansMailManager : MonoBehaviour {
 				
 			// A new message is drawn after every answer, which also redraws the count and the bar.
 			RefreshFansMailContent();
-			alert.gameObject.SetActive(false);
+			alert.SetActive(false);
 		}
 	}
 }

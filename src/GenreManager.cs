@@ -62,7 +62,7 @@ public class GenreManager : MonoBehaviour
     private void ButtonGenreListener(Button b)
     {
         // The button name must parse as an integer, or int.Parse throws.
-        number = int.Parse("" + b.gameObject.name);
+        number = int.Parse(b.gameObject.name);
         print("Genre " + number + " clicked..");
 
         GameplayManager.FOCUS focusNow = GameplayManager.instance.GetFocus();

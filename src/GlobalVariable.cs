@@ -213,7 +213,7 @@ public class GlobalVariable : MonoBehaviour
         float trillion = money / 1000;
         if (trillion < 1)
         {
-            return string.Empty + money.ToString("F1");
+            return money.ToString("F1");
         }
 
         float quadrillion = trillion / 1000;

@@ -52,7 +52,7 @@ public class MarketingManager : MonoBehaviour
             mainTransform.FindChild("TextLocked").gameObject.SetActive(false);
         }
         mainTransform.FindChild("TextLevel").GetComponent<Text>().text = "LV: " + marketing.level;
-        mainTransform.FindChild("TextTitle").GetComponent<Text>().text = string.Empty + marketing.name;
+        mainTransform.FindChild("TextTitle").GetComponent<Text>().text = marketing.name;
         mainTransform.FindChild("TextPrice").GetComponent<Text>().text = globalVariable.MoneyToString(marketing.GetCost()) + " $";
         mainTransform.FindChild("TextValue").GetComponent<Text>().text = "P.Income: +" + globalVariable.MoneyToString(marketing.GetValue()) + " /s";
     }
@@ -61,7 +61,7 @@ public class MarketingManager : MonoBehaviour
     {
         GameObject main = b.transform.parent.gameObject;
         // The row name must parse as an integer, or int.Parse throws.
-        int number = int.Parse(string.Empty + main.name);
+        int number = int.Parse(main.name);
         Marketing marketing = globalVariable.marketing[(number - 1)];
 
         print("Buy marketing: " + number);

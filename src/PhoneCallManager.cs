@@ -262,7 +262,7 @@ public class PhoneCallManager : MonoBehaviour {
             BuffManager.instance.AddBuff((BuffManager.TYPE)rewardReal, 120);
             string reason = "\"" + "Reach daily ADS" + "\"";
             reason += "\n(You just get normal reward..)";
-            DebugManager.instance.Debug("" + reason);
+            DebugManager.instance.Debug(reason);
         }
         ButtonYesNowListener();
     }
@@ -337,7 +337,7 @@ public class PhoneCallManager : MonoBehaviour {
                 }
                 reason = "\"" + "ADS Success!" + "\"";
                 reason += "\n(Reward added..)";
-                DebugManager.instance.Debug("" + reason);
+                DebugManager.instance.Debug(reason);
                 AudioManager.instance.AudioBuy();
                 break;
             case ShowResult.Skipped:
@@ -345,7 +345,7 @@ public class PhoneCallManager : MonoBehaviour {
                 BuffManager.instance.AddBuff((BuffManager.TYPE)rewardReal, 120);
                 reason = "\"" + "ADS Skipped" + "\"";
                 reason += "\n(You just get normal reward..)";
-                DebugManager.instance.Debug("" + reason);
+                DebugManager.instance.Debug(reason);
                 AudioManager.instance.AudioNo();
                 break;
             case ShowResult.Failed:
@@ -353,7 +353,7 @@ public class PhoneCallManager : MonoBehaviour {
                 BuffManager.instance.AddBuff((BuffManager.TYPE)rewardReal, 120);
                 reason = "\"" + "ADS Error" + "\"";
                 reason += "\n(You just get normal reward..)";
-                DebugManager.instance.Debug("" + reason);
+                DebugManager.instance.Debug(reason);
                 AudioManager.instance.AudioNo();
                 break;
         }

@@ -62,7 +62,7 @@ public class PowerUpManager : MonoBehaviour {
         if (globalVariable.diamondTotal >= price)
         {
             print("Buy power up success..");
-            globalVariable.SpendDiamond(1f * price);
+            globalVariable.SpendDiamond(price);
             // The item number doubles as the BuffManager.TYPE value.
             BuffManager.instance.AddBuff((BuffManager.TYPE)itemNumber, 300);
             this.GetComponent<GameplayManager>().RefreshOnlyMoney();

@@ -47,8 +47,8 @@ public class RateManager : MonoBehaviour {
 		AudioManager.instance.AudioButton();
 		// The star button's object name must be a number from 1 to 5; it indexes rateString after
 		// subtracting one, so "3" shows "GOOD!".
-		starNumber = int.Parse(string.Empty + t.gameObject.name);
-		textRate.GetComponent<Text>().text = string.Empty + rateString[starNumber - 1];
+		starNumber = int.Parse(t.gameObject.name);
+		textRate.text = rateString[starNumber - 1];
 		for (int i = 0; i < 5; i++) {
 			if (i + 1 <= starNumber) {
 				star.FindChild(string.Empty + (i + 1)).FindChild("Star").GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);

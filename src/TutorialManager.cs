@@ -143,7 +143,7 @@ public class TutorialManager : MonoBehaviour {
 				pointer.gameObject.SetActive(true);
 			}
 		} else {
-			textContent.text = string.Empty + tutorialText[tutorialNow];
+			textContent.text = tutorialText[tutorialNow];
 			pointer.gameObject.SetActive(false);
 		}
 		panelTutorial.gameObject.SetActive(true);
