@@ -88,8 +88,7 @@ public class AlertManager : MonoBehaviour
       // through HandleShowResult.
       if (!ShowRewardVideo(HandleShowResult))
       {
-        string text = "\"Reach daily ADS\"\n(Try again tomorrow..)";
-        DebugManager.instance.Debug(text);
+        DebugManager.instance.Debug("\"Reach daily ADS\"\n(Try again tomorrow..)");
       }
 
       // Closes the dialog whether or not the ad started, so the result callback can arrive after
@@ -129,7 +128,6 @@ public class AlertManager : MonoBehaviour
 
   void HandleShowResult(ShowResult result)
   {
-    string text = string.Empty;
 
     switch (result)
     {
@@ -146,21 +144,18 @@ public class AlertManager : MonoBehaviour
           AudioManager.instance.AudioBuy();
         }
 
-        text = "\"ADS Success!\"\n(Reward added..)";
-        DebugManager.instance.Debug(text);
+        DebugManager.instance.Debug("\"ADS Success!\"\n(Reward added..)");
 
         break;
       case ShowResult.Skipped:
         Debug.LogWarning("Video was skipped.");
-        text = "\"ADS Skipped\"\n(You didn't get the reward..)";
-        DebugManager.instance.Debug(text);
+        DebugManager.instance.Debug("\"ADS Skipped\"\n(You didn't get the reward..)");
         AudioManager.instance.AudioNo();
 
         break;
       case ShowResult.Failed:
         Debug.LogError("Video failed to show.");
-        text = "\"ADS Error\"\n(Check internet connection..)";
-        DebugManager.instance.Debug(text);
+        DebugManager.instance.Debug("\"ADS Error\"\n(Check internet connection..)");
         AudioManager.instance.AudioNo();
 
         break;

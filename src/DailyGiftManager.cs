@@ -67,7 +67,6 @@ public class DailyGiftManager : MonoBehaviour {
 
 	private void HandleShowResult(ShowResult result)
 	{
-		string text = "";
 		switch (result)
 		{
 			// Only a finished ad grants the gift; skipped and failed ads give a notice and nothing
@@ -78,20 +77,17 @@ public class DailyGiftManager : MonoBehaviour {
             panelAnimationTop.FindChild("Coin").GetComponent<Animator>().Play("Payday");
             panelAnimationTop.FindChild("Diamond").GetComponent<Animator>().Play("Payday");
             panelDailyGift.GetComponent<AnimationController>().SetActive(false);
-            text = "\"ADS Success!\"\n(Reward added..)";
-            DebugManager.instance.Debug(text);
+            DebugManager.instance.Debug("\"ADS Success!\"\n(Reward added..)");
             AudioManager.instance.AudioBuy();
 			break;
 			case ShowResult.Skipped:
 			Debug.LogWarning("Video was skipped.");
-            text = "\"ADS Skipped\"\n(You didn't get the reward..)";
-            DebugManager.instance.Debug(text);
+            DebugManager.instance.Debug("\"ADS Skipped\"\n(You didn't get the reward..)");
             AudioManager.instance.AudioNo();
 			break;
 			case ShowResult.Failed:
 			Debug.LogError("Video failed to show.");
-            text = "\"ADS Error\"\n(Check internet connection..)";
-            DebugManager.instance.Debug(text);
+            DebugManager.instance.Debug("\"ADS Error\"\n(Check internet connection..)");
             AudioManager.instance.AudioNo();
             break;
 		}

@@ -31,7 +31,7 @@ public class EquipmentManager : MonoBehaviour {
 		property = gameplay.FindChild("Property");
 
 		// Rows are named "1", "2", … and match equipment[number-1].
-		for(int i=0, lenc = content.childCount; i<lenc; i++){
+		for(int i=0; i<content.childCount; i++){
 			Button bEquipmentBuy = content.FindChild(i+1+"").FindChild("ButtonBuy").GetComponent<Button>();
 			// bEquipmentBuy is declared inside the loop, so each listener captures its own button.
 			bEquipmentBuy.onClick.AddListener(() => EquipmentBuyButtonListener(bEquipmentBuy));
@@ -39,7 +39,7 @@ public class EquipmentManager : MonoBehaviour {
 			RefreshContent(i+1);			
 		}
 
-		for(int i=0, leni=globalVariable.equipment.Length; i<leni; i++){
+		for(int i=0; i<globalVariable.equipment.Length; i++){
 			RefreshVisual(i+1);
 		}
 	}

@@ -27,10 +27,8 @@ public class FACEBOOK : MonoBehaviour {
 	}
 
 	private void HandleShareResult (ShareResult result) {
-		string text = "";
 		if (result.Cancelled) {
-			text = "\"Share Cancelled\"\n(You didn't get the reward..)";
-			DebugManager.instance.Debug (text);
+			DebugManager.instance.Debug ("\"Share Cancelled\"\n(You didn't get the reward..)");
 			AudioManager.instance.AudioNo ();
 			return;
 		}
@@ -38,8 +36,7 @@ public class FACEBOOK : MonoBehaviour {
 		panelAnimationTop.FindChild ("Coin").GetComponent<Animator> ().Play ("Payday");
 		panelAnimationTop.FindChild ("Diamond").GetComponent<Animator> ().Play ("Payday");
 		panelFacebookShare.GetComponent<AnimationController> ().SetActive (false);
-		text = "\"Share Success!\"\n(Reward added..)";
-		DebugManager.instance.Debug (text);
+		DebugManager.instance.Debug ("\"Share Success!\"\n(Reward added..)");
 		AudioManager.instance.AudioBuy ();
 	}
 }

@@ -255,14 +255,11 @@ public class PhoneCallManager : MonoBehaviour {
 
         // If an ad is shown, HandleShowResult grants the buff. If not, the normal 120 s buff is
         // granted here. Either way the picker closes at once.
-        bool showAd = ShowRewardVideo(this.HandleShowResult);
-        if (!showAd)
+        if (!ShowRewardVideo(HandleShowResult))
         {
             // The values 1 to 3 are cast directly to BuffManager.TYPE.
             BuffManager.instance.AddBuff((BuffManager.TYPE)rewardReal, 120);
-            string reason = "\"" + "Reach daily ADS" + "\"";
-            reason += "\n(You just get normal reward..)";
-            DebugManager.instance.Debug(reason);
+            DebugManager.instance.Debug("\"Reach daily ADS\"\n(You just get normal reward..)");
         }
         ButtonYesNowListener();
     }
@@ -324,7 +321,6 @@ public class PhoneCallManager : MonoBehaviour {
 
     void HandleShowResult(ShowResult result)
     {
-        string reason = "";
         switch (result)
         {
             case ShowResult.Finished:
@@ -335,25 +331,19 @@ public class PhoneCallManager : MonoBehaviour {
                     // the normal 120 s.
                     BuffManager.instance.AddBuff((BuffManager.TYPE)rewardReal, 240);
                 }
-                reason = "\"" + "ADS Success!" + "\"";
-                reason += "\n(Reward added..)";
-                DebugManager.instance.Debug(reason);
+                DebugManager.instance.Debug("\"ADS Success!\"\n(Reward added..)");
                 AudioManager.instance.AudioBuy();
                 break;
             case ShowResult.Skipped:
                 Debug.LogWarning("Video was skipped.");
                 BuffManager.instance.AddBuff((BuffManager.TYPE)rewardReal, 120);
-                reason = "\"" + "ADS Skipped" + "\"";
-                reason += "\n(You just get normal reward..)";
-                DebugManager.instance.Debug(reason);
+                DebugManager.instance.Debug("\"ADS Skipped\"\n(You just get normal reward..)");
                 AudioManager.instance.AudioNo();
                 break;
             case ShowResult.Failed:
                 Debug.LogError("Video failed to show.");
                 BuffManager.instance.AddBuff((BuffManager.TYPE)rewardReal, 120);
-                reason = "\"" + "ADS Error" + "\"";
-                reason += "\n(You just get normal reward..)";
-                DebugManager.instance.Debug(reason);
+                DebugManager.instance.Debug("\"ADS Error\"\n(You just get normal reward..)");
                 AudioManager.instance.AudioNo();
                 break;
         }
