@@ -210,37 +210,37 @@ public class GlobalVariable : MonoBehaviour
     {
         // Each step divides by 1000 again. Under 1000 the amount shows as is, 1500 shows as "1.5
         // K", 2500000 shows as "2.5 Mi", and anything from 1e15 up shows in "Qi".
-        float trillion = money / 1000;
-        if (trillion < 1)
+        float thousand = money / 1000;
+        if (thousand < 1)
         {
             return money.ToString("F1");
+        }
+
+        float million = thousand / 1000;
+        if (million < 1)
+        {
+            return thousand.ToString("F1") + " K";
+        }
+
+        float billion = million / 1000;
+        if (billion < 1)
+        {
+            return million.ToString("F1") + " Mi";
+        }
+
+        float trillion = billion / 1000;
+        if (trillion < 1)
+        {
+            return billion.ToString("F1") + " Bi";
         }
 
         float quadrillion = trillion / 1000;
         if (quadrillion < 1)
         {
-            return trillion.ToString("F1") + " K";
+            return trillion.ToString("F1") + " Ti";
         }
 
-        float quintillion = quadrillion / 1000;
-        if (quintillion < 1)
-        {
-            return quadrillion.ToString("F1") + " Mi";
-        }
-
-        float sextillion = quintillion / 1000;
-        if (sextillion < 1)
-        {
-            return quintillion.ToString("F1") + " Bi";
-        }
-
-        float septillion = sextillion / 1000;
-        if (septillion < 1)
-        {
-            return sextillion.ToString("F1") + " Ti";
-        }
-
-        return septillion.ToString("F1") + " Qi";
+        return quadrillion.ToString("F1") + " Qi";
     }
 
     #region DATABASE
@@ -315,16 +315,16 @@ public class GlobalVariable : MonoBehaviour
         {
             // Slot 1 is owned by default, but an old array overwrites the leading slots and can
             // clear it.
-            int[] newGenre = new int[] { 1, 0, 0, 0, 0 };
-            int[] oldGenre = PlayerPrefsX.GetIntArray("costume");
-            for (int i = 0; i < newGenre.Length; i++)
+            int[] newCostume = new int[] { 1, 0, 0, 0, 0 };
+            int[] oldCostume = PlayerPrefsX.GetIntArray("costume");
+            for (int i = 0; i < newCostume.Length; i++)
             {
-                if (i < oldGenre.Length)
+                if (i < oldCostume.Length)
                 {
-                    newGenre[i] = oldGenre[i];
+                    newCostume[i] = oldCostume[i];
                 }
             }
-            PlayerPrefsX.SetIntArray("costume", newGenre);
+            PlayerPrefsX.SetIntArray("costume", newCostume);
         }
 
         genre = PlayerPrefsX.GetIntArray("genre");
