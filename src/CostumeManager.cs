@@ -65,8 +65,8 @@ public class CostumeManager : MonoBehaviour {
 
 		int max = content.childCount;
 		for (int x = 0; x < max; x++) {
-			Button bMarketingBuy = content.FindChild ("" + (x + 1)).FindChild ("ButtonBuy").GetComponent<Button> ();
-			bMarketingBuy.onClick.AddListener (() => MarketingBuyButtonListener (bMarketingBuy));
+			Button bCostumeBuy = content.FindChild ("" + (x + 1)).FindChild ("ButtonBuy").GetComponent<Button> ();
+			bCostumeBuy.onClick.AddListener (() => CostumeBuyButtonListener (bCostumeBuy));
 			RefreshContent (x + 1);
 		}
 		costumeBody = character.FindChild ("Body").FindChild ("Costume").GetComponent<SpriteRenderer> ();
@@ -115,18 +115,18 @@ public class CostumeManager : MonoBehaviour {
 		costumeLowerLegRight.sprite = lowerLegRight [number - 1];
 	}
 
-	void MarketingBuyButtonListener(Button b){
+	void CostumeBuyButtonListener(Button b){
 		GameObject parent = b.transform.parent.gameObject;
 		// The item number comes from the parent object's name, so each content child must be named
 		// "1", "2", ...
-		int max = int.Parse(parent.name);
-		print("Buy costume: "+max);
-		if (globalVariable.costume[max-1] == 1) {
-			globalVariable.EquipCostume (max);
+		int number = int.Parse(parent.name);
+		print("Buy costume: "+number);
+		if (globalVariable.costume[number-1] == 1) {
+			globalVariable.EquipCostume (number);
 			// Equipping changes which button is hidden on every item, so all entries are
 			// refreshed, not just this one.
-			int m = content.childCount;
-			for (int x = 0; x < m; x++) {
+			int count = content.childCount;
+			for (int x = 0; x < count; x++) {
 				RefreshContent (x + 1);
 			}
 			RefreshContentCharacter ();
@@ -134,21 +134,21 @@ public class CostumeManager : MonoBehaviour {
 			bool bought = false;
 			// Only the method set for this item is tried; having enough of another currency does
 			// not count.
-			if (buyMethod [max - 1] == METHOD.GOLD && globalVariable.moneyTotal >= price[max-1]) {
+			if (buyMethod [number - 1] == METHOD.GOLD && globalVariable.moneyTotal >= price[number-1]) {
 				bought = true;
-				globalVariable.SpendMoney (price[max-1]);
-			} else if (buyMethod [max - 1] == METHOD.GEM && globalVariable.diamondTotal >= price[max-1]) {
+				globalVariable.SpendMoney (price[number-1]);
+			} else if (buyMethod [number - 1] == METHOD.GEM && globalVariable.diamondTotal >= price[number-1]) {
 				bought = true;
-				globalVariable.SpendDiamond (price[max-1]);
-			} else if (buyMethod [max - 1] == METHOD.FBSHARE && globalVariable.shareTotal >= price[max-1]) {
+				globalVariable.SpendDiamond (price[number-1]);
+			} else if (buyMethod [number - 1] == METHOD.FBSHARE && globalVariable.shareTotal >= price[number-1]) {
 				bought = true;
 			}
 			if (bought) {
-				globalVariable.BuyCostume (max);
+				globalVariable.BuyCostume (number);
 				GameplayManager.instance.RefreshValue ();
 				GameplayManager.instance.RefreshOnlyMoney ();
-				RefreshContent (max);
-				firework.position = content.FindChild ("" + max).FindChild ("Image").position;
+				RefreshContent (number);
+				firework.position = content.FindChild ("" + number).FindChild ("Image").position;
 				firework.FindChild ("Text").GetComponent<Text> ().text = "Level Up!";
 				firework.GetComponent<Animator> ().Play ("FireworkText");
 				AudioManager.instance.AudioBuy ();
