@@ -25,8 +25,8 @@ public class EquipmentManager : MonoBehaviour {
 
 		Transform canvas = transform.parent.FindChild("Canvas");
 		Transform gameplay = transform.parent.FindChild("Gameplay");
-		Transform panelMenuDetail3 = canvas.FindChild("PanelMenuDetail").FindChild("2");
-		content = panelMenuDetail3.FindChild("Scroll View").FindChild ("Viewport").FindChild ("Content");
+		Transform panelMenuDetail2 = canvas.FindChild("PanelMenuDetail").FindChild("2");
+		content = panelMenuDetail2.FindChild("Scroll View").FindChild ("Viewport").FindChild ("Content");
 		firework = canvas.FindChild("PanelAnimationTop").FindChild("Firework");
 		property = gameplay.FindChild("Property");
 
@@ -45,7 +45,7 @@ public class EquipmentManager : MonoBehaviour {
 	}
 
 	void RefreshContent(int number){
-		Transform content2 = content.FindChild(number+"");
+		Transform row = content.FindChild(number+"");
 
 		Equipment equipment = globalVariable.equipment[number-1];
 
@@ -72,23 +72,23 @@ public class EquipmentManager : MonoBehaviour {
 		}
 
 		if(number == 1){
-			content2.FindChild("TextLocked").gameObject.SetActive(false);
+			row.FindChild("TextLocked").gameObject.SetActive(false);
 		}else{
 			// A row stays locked until it or the row before it has been bought at least once.
 			if(equipment.level == 0 && globalVariable.equipment[number - 1 - 1].level == 0){
-				content2.FindChild("TextLocked").gameObject.SetActive(true);
+				row.FindChild("TextLocked").gameObject.SetActive(true);
 			}else{
-				content2.FindChild("TextLocked").gameObject.SetActive(false);
+				row.FindChild("TextLocked").gameObject.SetActive(false);
 			}
 		}
 
-		content2.FindChild("Image").GetComponent<Image>().sprite = spriteIcon[idAdjust + idLevelAdjust];
-		content2.FindChild("TextLevel").GetComponent<Text>().text = "LV: " + equipment.level + idLevelMaxText;
-		content2.FindChild("TextTitle").GetComponent<Text>().text = equipment.name;
-		content2.FindChild("TextPrice").GetComponent<Text>().text = globalVariable.MoneyToString(equipment.GetCost()) + " $";
-		content2.FindChild("TextValue").GetComponent<Text>().text = "Value: +" + globalVariable.MoneyToString(equipment.GetValue());
+		row.FindChild("Image").GetComponent<Image>().sprite = spriteIcon[idAdjust + idLevelAdjust];
+		row.FindChild("TextLevel").GetComponent<Text>().text = "LV: " + equipment.level + idLevelMaxText;
+		row.FindChild("TextTitle").GetComponent<Text>().text = equipment.name;
+		row.FindChild("TextPrice").GetComponent<Text>().text = globalVariable.MoneyToString(equipment.GetCost()) + " $";
+		row.FindChild("TextValue").GetComponent<Text>().text = "Value: +" + globalVariable.MoneyToString(equipment.GetValue());
 
-		RectTransform pr = content2.FindChild ("PanelProgress").FindChild("ProgressReal").GetComponent<RectTransform>();
+		RectTransform pr = row.FindChild ("PanelProgress").FindChild("ProgressReal").GetComponent<RectTransform>();
 		float widthFull = 90;
 		// The bar keeps its left edge at -45. For example, 10 of 25 gives progress 40, width 36
 		// and posX -27.

@@ -42,9 +42,9 @@ public class GraveyardManager : MonoBehaviour
         }
 
         // Notes are handed out oldest first.
-        Transform get = graveyardNote[0];
+        Transform pooledNote = graveyardNote[0];
         graveyardNote.RemoveAt(0);
 
-        return get;
+        return pooledNote;
     }
 }

@@ -24,39 +24,39 @@ public class MenuManager : MonoBehaviour
     private void Init()
     {
         gameplayManager = GameplayManager.instance;
-        Transform panelMenu = this.transform.parent.FindChild("Canvas");
-        panelBlack = panelMenu.FindChild("PanelBlack");
-        panelMenuDetail = panelMenu.FindChild("PanelMenuDetail");
+        Transform canvas = this.transform.parent.FindChild("Canvas");
+        panelBlack = canvas.FindChild("PanelBlack");
+        panelMenuDetail = canvas.FindChild("PanelMenuDetail");
 
         Button bClose = panelMenuDetail.FindChild("ButtonClose").GetComponent<Button>();
         bClose.onClick.AddListener(() => {
             MenuButtonListener(0);
         });
 
-        Button bFansMail = panelMenu.FindChild("PanelMenu").FindChild("ButtonFansMail").GetComponent<Button>();
+        Button bFansMail = canvas.FindChild("PanelMenu").FindChild("ButtonFansMail").GetComponent<Button>();
         bFansMail.onClick.AddListener(() =>
         {
             MenuButtonListener(1);
         });
 
-        Button bEquipment = panelMenu.FindChild("PanelMenu").FindChild("ButtonEquipment").GetComponent<Button>();
+        Button bEquipment = canvas.FindChild("PanelMenu").FindChild("ButtonEquipment").GetComponent<Button>();
         bEquipment.onClick.AddListener(() => {
             MenuButtonListener(2);
         });
 
-        Button bMarketing = panelMenu.FindChild("PanelMenu").FindChild("ButtonMarketing").GetComponent<Button>();
+        Button bMarketing = canvas.FindChild("PanelMenu").FindChild("ButtonMarketing").GetComponent<Button>();
         bMarketing.onClick.AddListener(() =>
         {
             MenuButtonListener(3);
         });
 
-        Button bPowerUp = panelMenu.FindChild("PanelMenu").FindChild("ButtonPowerUp").GetComponent<Button>();
+        Button bPowerUp = canvas.FindChild("PanelMenu").FindChild("ButtonPowerUp").GetComponent<Button>();
         bPowerUp.onClick.AddListener(() =>
         {
             MenuButtonListener(4);
         });
 
-        Button bWardrobe = panelMenu.FindChild("PanelMenu").FindChild("ButtonWardrobe").GetComponent<Button>();
+        Button bWardrobe = canvas.FindChild("PanelMenu").FindChild("ButtonWardrobe").GetComponent<Button>();
         bWardrobe.onClick.AddListener(() =>
         {
             MenuButtonListener(5);

@@ -18,10 +18,10 @@ public class PowerUpManager : MonoBehaviour {
     private void Init()
     {
         this.globalVariable = this.GetComponent<GlobalVariable>();
-        Transform panelMenu = this.transform.parent.FindChild("Canvas");
-        Transform panelMenuDetail = panelMenu.FindChild("PanelMenuDetail");
+        Transform canvas = this.transform.parent.FindChild("Canvas");
+        Transform panelMenuDetail = canvas.FindChild("PanelMenuDetail");
         content = panelMenuDetail.FindChild("4").FindChild("Scroll View").FindChild("Viewport").FindChild("Content");
-        firework = panelMenu.FindChild("PanelAnimationTop").FindChild("Firework");
+        firework = canvas.FindChild("PanelAnimationTop").FindChild("Firework");
 
         int count = content.childCount;
         for (int i = 0; i < count; i++)
