@@ -30,10 +30,10 @@ public class PhoneCallManager : MonoBehaviour {
     void Start()
     {
         instance = this;
-        Transform panel = this.transform.parent.FindChild("Canvas");
-        panelBlack = panel.FindChild("PanelBlack");
-        panelPhoneCall = panel.FindChild("PanelPhoneCall");
-        panelAlertPhoneCall = panel.FindChild("PanelAlertPhoneCall");
+        Transform canvas = this.transform.parent.FindChild("Canvas");
+        panelBlack = canvas.FindChild("PanelBlack");
+        panelPhoneCall = canvas.FindChild("PanelPhoneCall");
+        panelAlertPhoneCall = canvas.FindChild("PanelAlertPhoneCall");
         textContent = panelAlertPhoneCall.FindChild("TextContent").GetComponent<Text>();
 
         for (int i = 0; i < 3; i++)
@@ -137,10 +137,10 @@ public class PhoneCallManager : MonoBehaviour {
         // Random.Range with ints excludes the maximum, so exactly one slot gets a value from 1 to
         // 3 and the others stay 0, meaning no bonus. Example: index 2 and value 3 give {0,0,3}.
         // The field rewardReal is set later from the clicked slot.
-        int rewardReal = UnityEngine.Random.Range(1, 4);
+        int rewardValue = UnityEngine.Random.Range(1, 4);
         int rewardIndex = UnityEngine.Random.Range(0, 3);
         reward = new int[3];
-        reward[rewardIndex] = rewardReal;
+        reward[rewardIndex] = rewardValue;
 
         //tutorial
         GameplayManager.FOCUS focus = GameplayManager.instance.GetFocus();
@@ -160,7 +160,7 @@ public class PhoneCallManager : MonoBehaviour {
             yield return new WaitForSeconds(0.1f);
         }
 
-        // This stops the ring timer while the picker is open. ButtonYesNowListener turns it back
+        // This stops the ring timer while the picker is open. ButtonYesNoListener turns it back
         // on.
         isInit = false;
     }
@@ -261,7 +261,7 @@ public class PhoneCallManager : MonoBehaviour {
             BuffManager.instance.AddBuff((BuffManager.TYPE)rewardReal, 120);
             DebugManager.instance.Debug("\"Reach daily ADS\"\n(You just get normal reward..)");
         }
-        ButtonYesNowListener();
+        ButtonYesNoListener();
     }
 
     private void ButtonNoListener()
@@ -275,10 +275,10 @@ public class PhoneCallManager : MonoBehaviour {
         {
             AdmobExec.instance.ShowIntersitial(true);
         }
-        ButtonYesNowListener();            
+        ButtonYesNoListener();            
     }
 
-    private void ButtonYesNowListener()
+    private void ButtonYesNoListener()
     {
         time = 0;
         isShown = false;
