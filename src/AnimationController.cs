@@ -89,9 +89,8 @@ public class AnimationController : MonoBehaviour {
 
             isInit = true;
         }
-        int random;
         // The upper bound of the int overload is exclusive, so this picks Dance1 to Dance4.
-        random = Random.Range(1, 5);
+        int random = Random.Range(1, 5);
         if (!animator.GetBool("isDance"))
         {
             animator.Play("Standby");

@@ -21,8 +21,8 @@ public class MarketingManager : MonoBehaviour
         content = panelDetail.FindChild("3").FindChild("Scroll View").FindChild("Viewport").FindChild("Content");
         firework = canvas.FindChild("PanelAnimationTop").FindChild("Firework");
 
-        int number = content.childCount;
-        for (int i = 0; i < number; i++)
+        int count = content.childCount;
+        for (int i = 0; i < count; i++)
         {
             // Rows must be named "1" to "n" in order, and row i+1 maps to marketing[i]. Declaring
             // the button inside the loop gives each listener its own button.
@@ -36,14 +36,14 @@ public class MarketingManager : MonoBehaviour
     private void RefreshContent(int number)
     {
         Transform mainTransform = content.FindChild(string.Empty + number);
-        Marketing marketing = globalVariable.marketing[(number - 1)];
+        Marketing marketing = globalVariable.marketing[number - 1];
 
         // check locked..
         if (number == 1)
         {
             mainTransform.FindChild("TextLocked").gameObject.SetActive(false);
         }
-        else if (marketing.level == 0 && globalVariable.marketing[(number - 2)].level == 0)
+        else if (marketing.level == 0 && globalVariable.marketing[number - 2].level == 0)
         {
             mainTransform.FindChild("TextLocked").gameObject.SetActive(true);
         }
@@ -62,7 +62,7 @@ public class MarketingManager : MonoBehaviour
         GameObject main = b.transform.parent.gameObject;
         // The row name must parse as an integer, or int.Parse throws.
         int number = int.Parse(main.name);
-        Marketing marketing = globalVariable.marketing[(number - 1)];
+        Marketing marketing = globalVariable.marketing[number - 1];
 
         print("Buy marketing: " + number);
 
@@ -86,7 +86,7 @@ public class MarketingManager : MonoBehaviour
             GameplayManager.instance.RefreshValue();
             GameplayManager.instance.RefreshOnlyMoney();
             RefreshContent(number);
-            marketing = globalVariable.marketing[(number - 1)];
+            marketing = globalVariable.marketing[number - 1];
             // The first purchase of an entry unlocks the next one, so that row is redrawn too. The
             // last entry has no next row.
             if (marketing.level == 1 && number != globalVariable.marketing.Length)

@@ -183,7 +183,6 @@ public class PhoneCallManager : MonoBehaviour {
         if (!isClicked)
         {
             isClicked = true;
-            number = int.Parse("" + gObject.name[gObject.name.Length - 1]);
             print("Bonus " + number + "..");
         
             StartCoroutine(BonusCoroutine(number));
@@ -223,7 +222,7 @@ public class PhoneCallManager : MonoBehaviour {
         if (rewardReal != 0)
         {
             panelAlertPhoneCall.FindChild("ButtonYes").GetComponent<AnimationController>().SetActive(true);
-            panelAlertPhoneCall.FindChild("ButtonNo").localPosition = new Vector3((-1) * yesLocalPosition.x, yesLocalPosition.y, yesLocalPosition.z);
+            panelAlertPhoneCall.FindChild("ButtonNo").localPosition = new Vector3(-yesLocalPosition.x, yesLocalPosition.y, yesLocalPosition.z);
         }
         else
         {
