@@ -1,5 +1,5 @@
-// The host's part: loads the scene, steps frames at 60 a second and delivers the commands of
-// ../shared/jobs.md (click, hold, release, escape, wait, show). The example and the tests play through it.
+// The host's part: loads the scene, steps frames at 60 a second and delivers the player's commands
+// (click, hold, release, escape, wait, show). The example and the tests play through it.
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
