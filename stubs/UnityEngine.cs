@@ -52,7 +52,6 @@ namespace UnityEngine
         private bool active = true;
 
         public Transform transform { get; private set; }
-        public GameObject gameObject { get { return this; } }
 
         /// <summary>typeof(RectTransform) among the types makes a UI object; the others are added.</summary>
         public GameObject(string name, params Type[] types)
