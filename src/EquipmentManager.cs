@@ -49,9 +49,9 @@ public class EquipmentManager : MonoBehaviour {
 
 		Equipment equipment = globalVariable.equipment[number-1];
 
-		// Equals 3*id - 3. Each equipment has three sprites, one per tier. For example, id 2 gives
-		// base 3, so its sprites are 3, 4 and 5.
-		int idAdjust = equipment.id * 2 + equipment.id - 2 - 1;
+		// Each equipment has three sprites, one per tier. For example, id 2 gives base 3, so its
+		// sprites are 3, 4 and 5.
+		int idAdjust = (equipment.id - 1) * 3;
 		int idLevelAdjust = 0;
 		int idLevel = equipment.level;
 		int idLevelMax = 25;
@@ -75,7 +75,7 @@ public class EquipmentManager : MonoBehaviour {
 			row.FindChild("TextLocked").gameObject.SetActive(false);
 		}else{
 			// A row stays locked until it or the row before it has been bought at least once.
-			if(equipment.level == 0 && globalVariable.equipment[number - 1 - 1].level == 0){
+			if(equipment.level == 0 && globalVariable.equipment[number - 2].level == 0){
 				row.FindChild("TextLocked").gameObject.SetActive(true);
 			}else{
 				row.FindChild("TextLocked").gameObject.SetActive(false);
@@ -104,7 +104,7 @@ public class EquipmentManager : MonoBehaviour {
 
 		Transform image = property.FindChild("" + equipment.id);
 
-		int idAdjust = equipment.id * 2 + equipment.id - 2 - 1;
+		int idAdjust = (equipment.id - 1) * 3;
 		int idLevelAdjust = 0;
 		
 		if(equipment.level >= 50){
