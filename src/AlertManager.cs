@@ -128,7 +128,6 @@ public class AlertManager : MonoBehaviour
 
   void HandleShowResult(ShowResult result)
   {
-
     switch (result)
     {
       case ShowResult.Finished:
